@@ -31,7 +31,7 @@ namespace OpenCVConsoleHoleFinder
             CvInvoke.DrawContours(src_gray, contours, 0, new Bgr(255, 0, 0).MCvScalar, 2);
 
             // Candidate storage holds at most ten entries; index grows by one per accepted
-            // contour.
+            // contour, and candidates beyond the tenth are counted but not stored.
             PointF[] check = new PointF[10];
             PointF check2 = new PointF();
             int[] checkr = new int[10];
@@ -48,9 +48,8 @@ namespace OpenCVConsoleHoleFinder
                     RotatedRect rotatedRect = CvInvoke.FitEllipse(contours[i]);
 
                     int r = 1;
-                    // The radius is half the shorter ellipse axis; when both axes are equal it
-                    // stays at 1.
-                    if (rotatedRect.Size.Width < rotatedRect.Size.Height)
+                    // The radius is half the shorter ellipse axis.
+                    if (rotatedRect.Size.Width <= rotatedRect.Size.Height)
                     {
                         r = ((int)rotatedRect.Size.Width) / 2;
                     }
@@ -72,8 +71,11 @@ namespace OpenCVConsoleHoleFinder
                             // Rejects fits whose radius reaches half the image height.
                             if (r < src.Rows / 2)
                             {
-                                check[index] = rotatedRect.Center;
-                                checkr[index] = r;
+                                if (index < check.Length)
+                                {
+                                    check[index] = rotatedRect.Center;
+                                    checkr[index] = r;
+                                }
                                 index++;
                                 Point center22 = new Point((int)rotatedRect.Center.X, (int)rotatedRect.Center.Y);
                                 Size size3 = new Size(r, r);
