@@ -33,16 +33,16 @@ namespace OpenCVConsoleHoleFinder
             // Candidate storage holds at most ten entries; index grows by one per accepted
             // contour, and candidates beyond the tenth are counted but not stored.
             PointF[] check = new PointF[10];
-            PointF check2 = new PointF();
+            PointF lastCenter = new PointF();
             int[] checkr = new int[10];
             int index = 0;
             for (int i = 0; i < contours.Size; i++)
             {
                 // This value is the enclosed contour area in pixels, compared against the area
                 // threshold.
-                double perimeter = CvInvoke.ContourArea(contours[i], false);
+                double contourArea = CvInvoke.ContourArea(contours[i], false);
 
-                if (perimeter >= area)
+                if (contourArea >= area)
                 {
                     CvInvoke.DrawContours(src_gray, contours, 0, new Bgr(0, 255, 0).MCvScalar, 2);
                     RotatedRect rotatedRect = CvInvoke.FitEllipse(contours[i]);
@@ -59,14 +59,14 @@ namespace OpenCVConsoleHoleFinder
                     }
                     // Skips a contour whose centre X+Y sum lies within 10 of the last new centre,
                     // so near-duplicate outlines count once.
-                    if (check2.X + check2.Y - rotatedRect.Center.X - rotatedRect.Center.Y < 10
-                        && check2.X + check2.Y - rotatedRect.Center.X - rotatedRect.Center.Y > -10) { }
+                    if (lastCenter.X + lastCenter.Y - rotatedRect.Center.X - rotatedRect.Center.Y < 10
+                        && lastCenter.X + lastCenter.Y - rotatedRect.Center.X - rotatedRect.Center.Y > -10) { }
                     else
                     {
-                        check2 = rotatedRect.Center;
+                        lastCenter = rotatedRect.Center;
                         // Circularity test: area must reach pi*r*r/1.3, e.g. r=100 needs at least
                         // about 24154 pixels.
-                        if (perimeter >= 3.14 * r * r / 1.3)
+                        if (contourArea >= 3.14 * r * r / 1.3)
                         {
                             // Rejects fits whose radius reaches half the image height.
                             if (r < src.Rows / 2)
@@ -128,12 +128,12 @@ namespace OpenCVConsoleHoleFinder
 
                     // Accumulator ratio 2, minimum centre spacing 100, Canny upper 200, vote
                     // threshold 100, no radius limits.
-                    CircleF[] houghinit1 = CvInvoke.HoughCircles(
+                    CircleF[] circles = CvInvoke.HoughCircles(
                         gray, HoughType.Gradient, 2d, 100, 200, 100, 0, 0);
 
 
                     // Exactly two circles is treated as ambiguous and reported as -1 values.
-                    if (houghinit1.Length == 2)
+                    if (circles.Length == 2)
                     {
                         check = false;
                     }
@@ -141,9 +141,9 @@ namespace OpenCVConsoleHoleFinder
                     {
                         double chki = -1;
                         PointF chkP = new PointF();
-                        for (int j = 0; j < houghinit1.Length; j++)
+                        for (int j = 0; j < circles.Length; j++)
                         {
-                            CircleF circle = houghinit1[j];
+                            CircleF circle = circles[j];
                             PointF center = circle.Center;
                             double r = circle.Radius;
 
