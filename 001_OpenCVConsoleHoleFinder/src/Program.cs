@@ -77,9 +77,7 @@ namespace OpenCVConsoleHoleFinder
                                     checkr[index] = r;
                                 }
                                 index++;
-                                Point center22 = new Point((int)rotatedRect.Center.X, (int)rotatedRect.Center.Y);
-                                Size size3 = new Size(r, r);
-                                CvInvoke.Ellipse(src_gray, center22, size3, 0, 360, 0, new Bgr(0, 0, 255).MCvScalar, 2);
+                                CvInvoke.Ellipse(src_gray, new Point((int)rotatedRect.Center.X, (int)rotatedRect.Center.Y), new Size(r, r), 0, 360, 0, new Bgr(0, 0, 255).MCvScalar, 2);
 
                             }
                         }
@@ -108,8 +106,7 @@ namespace OpenCVConsoleHoleFinder
             {
                 String name = @"C:\IsoPro\fidBmp.bmp";
 
-                Mat src = new Mat();
-                src = CvInvoke.Imread(name, ImreadModes.Color);
+                Mat src = CvInvoke.Imread(name, ImreadModes.Color);
                 if (src.IsEmpty)
                 {
                     return;
