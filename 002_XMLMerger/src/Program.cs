@@ -78,7 +78,7 @@ namespace XMLMerger
         /// Returns true if any element in the old document has a first attribute equal to the given
         /// value.
         /// </summary>
-        static bool Contains(string tagName)
+        static bool Contains(string attributeValue)
         {
             var allNodes = xmlOld.DescendantNodes();
             foreach (var each in allNodes)
@@ -88,7 +88,7 @@ namespace XMLMerger
                     var xe = (XElement)each;
                     if (xe != null)
                     {
-                        if (xe.FirstAttribute != null && xe.FirstAttribute.Value == tagName)
+                        if (xe.FirstAttribute != null && xe.FirstAttribute.Value == attributeValue)
                         {
                             return true;
                         }
